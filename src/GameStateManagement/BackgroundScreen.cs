@@ -102,7 +102,7 @@ namespace GameStateManagement
             // black; at 0 it draws fully black.
             byte fade = TransitionAlpha;
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
             spriteBatch.Draw(backgroundTexture, fullscreen,
                              new Color(fade, fade, fade));
@@ -121,7 +121,7 @@ namespace GameStateManagement
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
             Rectangle fullscreen = new Rectangle(0, 0, viewport.Width, viewport.Height);
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
             spriteBatch.Draw(backgroundTexture, fullscreen,
                             new Color((byte)255, (byte)255, (byte)255, transitionAlpha));

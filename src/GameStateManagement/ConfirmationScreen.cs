@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Storage;
 using NorvoTra.Game;
 #endregion
 
@@ -185,7 +184,7 @@ namespace GameStateManagement
                                                             (int)textSize.X + hPad * 2,
                                                             (int)textSize.Y + vPad * 2);
 
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = new Color((byte)255, (byte)255, (byte)255, TransitionAlpha);
 
             // Begin menu background spritebatch
             spriteBatch.Begin();
@@ -193,7 +192,7 @@ namespace GameStateManagement
             spriteBatch.Draw(gradientTexture, backgroundRectangle, color);
 
             // Draw the message box text.
-            DrawText(font, message, textPosition, color);
+            DrawText(font, message, textPosition, color, 0, Vector2.Zero, 1f);
 
             // Offset below the message, starting left of center.
             center.Y += 100;

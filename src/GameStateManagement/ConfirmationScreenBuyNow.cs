@@ -115,7 +115,7 @@ namespace GameStateManagement
                                                    (int)messageSize.X + 64,
                                                    (int)messageSize.Y + 32);
 
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = new Color((byte)255, (byte)255, (byte)255, TransitionAlpha);
 
             spriteBatch.Begin();
 

@@ -206,7 +206,7 @@ namespace GameStateManagement
 
             titlePosition = new Vector2(400, 100);
             titleOrigin = Vector2.Zero;
-            titleColor = new Color(255, 255, 255, TransitionAlpha);
+            titleColor = new Color((byte)255, (byte)255, (byte)255, TransitionAlpha);
 
             titlePosition.Y -= transitionOffset * 100;
             // The origin is half the name width, so the winner's name is centred on x = 280.

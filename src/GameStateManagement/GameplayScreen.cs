@@ -1,6 +1,5 @@
 using System;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
@@ -85,7 +84,7 @@ namespace GameStateManagement
 
             // The scene is drawn at a fixed 1280x720 into an offscreen target, which Draw then
             // scales to the screen and passes to the event shader.
-            renderTarget = new RenderTarget2D(this.graphics, 1280, 720, 1, this.graphics.DisplayMode.Format);
+            renderTarget = new RenderTarget2D(this.graphics, 1280, 720, false, this.graphics.DisplayMode.Format, DepthFormat.None);
             
             physicsSimulator = PhysicsSimulator.Instance;
             
@@ -313,74 +312,74 @@ namespace GameStateManagement
             // Layers are drawn back to front, switching between alpha and additive blending, so
             // glow effects stack onto what lies beneath them. Changing the order changes what
             // covers what.
-            graphics.SetRenderTarget(0, renderTarget);
+            graphics.SetRenderTarget(renderTarget);
             graphics.Clear(Color.Black);
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState, camera.Transform);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend, null, null, null, null, camera.Transform);
             levelManager.DrawBackground(spriteBatch);
             spriteBatch.End();
 
             // additive draws
 
-            spriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Immediate, SaveStateMode.SaveState, camera.Transform);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.Additive, null, null, null, null, camera.Transform);
             starsManager.Draw(spriteBatch);
             spriteBatch.End();
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState, camera.Transform);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend, null, null, null, null, camera.Transform);
             planetManager.Draw(spriteBatch);
             spriteBatch.End();
 
-            spriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Immediate, SaveStateMode.SaveState, camera.Transform);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.Additive, null, null, null, null, camera.Transform);
             planetManager.DrawAdditive(spriteBatch);
             playerManager.DrawInGameSpaceAdditive(spriteBatch);
             spriteBatch.End();
 
             // regular draws
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState, camera.Transform);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend, null, null, null, null, camera.Transform);
             playerManager.DrawInGameSpace(spriteBatch);
             shipManager.Draw(spriteBatch);
             spriteBatch.End();
 
-            spriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Immediate, SaveStateMode.SaveState, camera.Transform);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.Additive, null, null, null, null, camera.Transform);
             shipManager.DrawAdditive(spriteBatch);
             particleManager.Draw(spriteBatch);
             spriteBatch.End();
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState, camera.Transform);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend, null, null, null, null, camera.Transform);
             hudManager.DrawGameSpace(spriteBatch);
             spriteBatch.End();
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.SaveState, camera.Transform);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend, null, null, null, null, camera.Transform);
             fontManager.Draw(spriteBatch);
             spriteBatch.End();
 
             // The render target has to be released before its texture can be read and drawn to the
             // back buffer.
-            graphics.SetRenderTarget(0, null);
+            graphics.SetRenderTarget(null);
 
             // draw its after
-            Texture2D renderTexture = renderTarget.GetTexture();
+            Texture2D renderTexture = renderTarget;
 
             // The offscreen frame is drawn without the camera transform, because the camera was
             // already applied when the frame was rendered.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             spriteBatch.Draw(renderTexture, new Rectangle(0, 0, 1280, 720), new Color(255, 255, 255, 255));
             spriteBatch.End();
 
             // The random-event shader pass receives the finished scene texture as its input.
             randomEventManager.DrawShader(spriteBatch,renderTexture);
 
-            graphics.SetRenderTarget(0, null);
+            graphics.SetRenderTarget(null);
             // Player overlays and the HUD are drawn in screen space with no camera transform.
             // Domination shows the planet control bar in place of the usual HUD.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
             playerManager.Draw(spriteBatch);
             // hud
             if (drawHUD && GameLevelManager.Instance.GameType != GameType.Domination) hudManager.DrawScreenSpace(spriteBatch);
             else if (drawHUD && GameLevelManager.Instance.GameType == GameType.Domination) hudManager.DrawPlanetControlBar(spriteBatch);
             spriteBatch.End();
 
-            spriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Immediate, SaveStateMode.SaveState, camera.Transform);
+            spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.Additive, null, null, null, null, camera.Transform);
             randomEventManager.Draw(spriteBatch);
             spriteBatch.End();
 

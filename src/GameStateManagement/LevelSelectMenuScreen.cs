@@ -9,11 +9,8 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 
 using NorvoTra.Game;
-using NorvoTra.Object;
 using NorvoTra.System;
 #endregion
 
@@ -878,7 +875,7 @@ namespace GameStateManagement
             spriteBatch.Begin();
 
             // Draw our background image
-            spriteBatch.Draw(background, Vector2.Zero, new Color(255, 255, 255, TransitionAlpha));
+            spriteBatch.Draw(background, Vector2.Zero, new Color((byte)255, (byte)255, (byte)255, TransitionAlpha));
 
             // Go through each of our menu entries to set our positions
             for (int i = 0; i < menuEntries.Count; i++)
@@ -915,7 +912,7 @@ namespace GameStateManagement
             titlePosition = new Vector2((ResolutionManager.Instance.ScreenWidth / 2 - (titleSize.X / 2)), 50);
 
             // Set our draw color
-            titleColor = new Color(255, 255, 255, TransitionAlpha);
+            titleColor = new Color((byte)255, (byte)255, (byte)255, TransitionAlpha);
 
             // At full transition offset the title slides 100 px upward.
             titlePosition.Y -= transitionOffset * 100;

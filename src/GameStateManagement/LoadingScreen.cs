@@ -3,7 +3,6 @@ namespace GameStateManagement
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Content;
     using Microsoft.Xna.Framework.Graphics;
-    using NorvoTra.Actors;
     using NorvoTra.Game;
     using NorvoTra.System;
     using System;

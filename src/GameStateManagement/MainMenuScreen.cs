@@ -8,7 +8,6 @@ using NorvoTra.Game;
 using NorvoTra.System;
 using System;
 using System.Linq;
-using NorvoTra.Game.Settings;
 
 
 namespace GameStateManagement
@@ -281,7 +280,8 @@ namespace GameStateManagement
          // In trial mode the buy offer runs before the game exits.
          if (Guide.IsTrialMode)
          {
-            NorvoTra.Game.PlayerManager.Instance.CanPlayerBuyGame();
+            ScreenManager.AddScreen(new UpSellScreen());
+            return;
          }
          ScreenManager.Game.Exit();
       }
@@ -293,7 +293,7 @@ namespace GameStateManagement
          spriteBatch.Begin();
 
          // Background fades in with the screen transition alpha.
-         spriteBatch.Draw(backgroundImage, Vector2.Zero, new Color(255, 255, 255, TransitionAlpha));
+         spriteBatch.Draw(backgroundImage, Vector2.Zero, new Color((byte)255, (byte)255, (byte)255, TransitionAlpha));
 
          spriteBatch.End();
       }

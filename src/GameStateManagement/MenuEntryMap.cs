@@ -31,7 +31,7 @@ namespace GameStateManagement
             ScreenManager screenManager = screen.ScreenManager;
             SpriteBatch spriteBatch = screenManager.SpriteBatch;
 
-            Color color = new Color(255, 255, 255, screen.TransitionAlpha);
+            Color color = new Color((byte)255, (byte)255, (byte)255, screen.TransitionAlpha);
 
             spriteBatch.Draw(buttonTexture, position, null, color, 0, new Vector2(buttonTexture.Width / 2, buttonTexture.Height / 2),
                 1.0f, SpriteEffects.None, 0);

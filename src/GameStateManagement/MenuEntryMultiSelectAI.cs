@@ -189,7 +189,7 @@ namespace GameStateManagement
          SpriteFont font = screenManager.SmallFont;
 
          //Draw Button
-         spriteBatch.Draw(buttonTexture, position, null, new Color(255, 255, 255, screen.TransitionAlpha), 0,
+         spriteBatch.Draw(buttonTexture, position, null, new Color((byte)255, (byte)255, (byte)255, screen.TransitionAlpha), 0,
                                  new Vector2(buttonTexture.Width / 2, buttonTexture.Height / 2),
                                  scale, SpriteEffects.None, 0);
 

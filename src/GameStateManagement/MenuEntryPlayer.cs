@@ -172,7 +172,7 @@ namespace GameStateManagement
                              player.PlayerPortrait,
                              positionImage,
                              null,
-                             new Color(255, 255, 255, screen.TransitionAlpha),
+                             new Color((byte)255, (byte)255, (byte)255, screen.TransitionAlpha),
                              0,
                              new Vector2(
                                  player.PlayerPortrait.Width / 2,
@@ -187,7 +187,7 @@ namespace GameStateManagement
                              defaultProfileTexture,
                              positionImage,
                              null,
-                             new Color(255, 255, 255, screen.TransitionAlpha),
+                             new Color((byte)255, (byte)255, (byte)255, screen.TransitionAlpha),
                              0,
                              new Vector2(
                                  defaultProfileTexture.Width / 2,
@@ -207,7 +207,7 @@ namespace GameStateManagement
                              selected,
                              position,
                              null,
-                             new Color(255, 255, 255, screen.TransitionAlpha),
+                             new Color((byte)255, (byte)255, (byte)255, screen.TransitionAlpha),
                              0,
                              new Vector2(
                                  selected.Width / 2,

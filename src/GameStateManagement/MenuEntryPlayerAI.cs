@@ -141,7 +141,7 @@ namespace GameStateManagement
                 // Drawn Player Portrait or default texture
                 if (player != null && player.PlayerPortrait != null)
                 {
-                    spriteBatch.Draw(player.PlayerPortrait, tempPlayerPosition, null, new Color(255, 255, 255, screen.TransitionAlpha), 0, new Vector2(player.PlayerPortrait.Width / 2, player.PlayerPortrait.Height / 2), 1, SpriteEffects.None, 0);
+                    spriteBatch.Draw(player.PlayerPortrait, tempPlayerPosition, null, new Color((byte)255, (byte)255, (byte)255, screen.TransitionAlpha), 0, new Vector2(player.PlayerPortrait.Width / 2, player.PlayerPortrait.Height / 2), 1, SpriteEffects.None, 0);
                 }
                 else
                 {
@@ -155,7 +155,7 @@ namespace GameStateManagement
                     // only once a player is assigned.
                     var selectionPosition = position;
                     selectionPosition.Y += 19;
-                    spriteBatch.Draw(selected, selectionPosition, null, new Color(255, 255, 255, screen.TransitionAlpha), 0, new Vector2(selected.Width / 2, selected.Height / 2), 1, SpriteEffects.None, 0);
+                    spriteBatch.Draw(selected, selectionPosition, null, new Color((byte)255, (byte)255, (byte)255, screen.TransitionAlpha), 0, new Vector2(selected.Width / 2, selected.Height / 2), 1, SpriteEffects.None, 0);
                 }
             }
         }

@@ -224,7 +224,7 @@ namespace GameStateManagement
         {
             // Draw the text in black, slightly offset.
             spriteBatch.DrawString(fontType, text, new Vector2(position.X + 2, position.Y + 2),
-                                   new Color(0, 0, 0, TransitionAlpha), rotation, origin, scale, SpriteEffects.None, 0);
+                                   new Color((byte)0, (byte)0, (byte)0, TransitionAlpha), rotation, origin, scale, SpriteEffects.None, 0);
 
             // Draw the text itself in the specified color.
             spriteBatch.DrawString(fontType, text, position, color, rotation, origin, scale, SpriteEffects.None, 0);
@@ -234,7 +234,7 @@ namespace GameStateManagement
         {
             // Draw the text in black, slightly offset.
             spriteBatch.DrawString(font, text, new Vector2(position.X + 2, position.Y + 2),
-                                   new Color(0, 0, 0, TransitionAlpha), rotation, origin, scale, SpriteEffects.None, 0);
+                                   new Color((byte)0, (byte)0, (byte)0, TransitionAlpha), rotation, origin, scale, SpriteEffects.None, 0);
 
             // Draw the text itself in the specified color.
             spriteBatch.DrawString(font, text, position, color, rotation, origin, scale, SpriteEffects.None, 0);
@@ -320,7 +320,7 @@ namespace GameStateManagement
 
             Vector2 size = font.MeasureString(menuTitle);
             titlePosition = new Vector2(NorvoTra.System.ResolutionManager.Instance.ScreenWidth/2 - size.X/2,50);
-            titleColor = new Color(255, 255, 255, TransitionAlpha);
+            titleColor = new Color((byte)255, (byte)255, (byte)255, TransitionAlpha);
 
             // The transition offset is scaled by 100. For example, an offset of 0.5 raises the
             // title by 50 px.

@@ -185,7 +185,7 @@ namespace GameStateManagement
             // Centred horizontally at y 50 and faded in and out with the screen transition.
             spriteBatch.Draw(paused,
                 new Vector2(ResolutionManager.Instance.ScreenWidth/2 - paused.Width/2,50),
-                new Color(255, 255, 255, TransitionAlpha)
+                new Color((byte)255, (byte)255, (byte)255, TransitionAlpha)
                 );
             spriteBatch.End();
             

@@ -96,9 +96,9 @@ namespace GameStateManagement
         {
             base.Draw(gameTime);
 
-            Color alphaColor = new Color(255, 255, 255, titleAlpha);
+            Color alphaColor = new Color((byte)255, (byte)255, (byte)255, titleAlpha);
 
-            Color fadeColor = new Color(255, 255, 255, TransitionAlpha);
+            Color fadeColor = new Color((byte)255, (byte)255, (byte)255, TransitionAlpha);
 
             spriteBatch.Begin(); // begin drawing
 

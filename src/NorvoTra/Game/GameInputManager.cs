@@ -4,8 +4,6 @@ namespace NorvoTra.Game
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Graphics;
     using Microsoft.Xna.Framework.Input;
-    using NorvoTra.Actors;
-    using NorvoTra.Collisions;
     using NorvoTra.System;
     using global::System;
     using global::System.Collections.Generic;

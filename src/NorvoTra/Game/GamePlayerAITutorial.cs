@@ -3,9 +3,7 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Storage;
 using NorvoTra.Game;
-using NorvoTra.Game.AI_Bot;
 using NorvoTra.System;
 
 namespace NorvoTra.Game

@@ -332,7 +332,7 @@ namespace NorvoTra.Game
                     // the shared field.
                     cursorScale = 1.0f;
                     spriteBatch.Draw(cursorTexture, cursorPosition, null, new Color(textureColor.R, textureColor.G,
-                        textureColor.B, 255), cursorRotation,
+                        textureColor.B, (byte)255), cursorRotation,
                         new Vector2(cursorTexture.Width / 2, cursorTexture.Height / 2), cursorScale, SpriteEffects.None, 0f);
 
                     spriteBatch.Draw(cursorTextureDetail, cursorPosition, null, Color.White, cursorRotation,

@@ -165,16 +165,12 @@ namespace NorvoTra.Game
 
             if (solarFlareTime.Active == true)
             {
-                // SaveState puts back any device state the effect changes once this batch ends.
-                spriteBatch.Begin(SpriteBlendMode.Additive, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
 
-                effectPost.Begin();
-                effectPost.CurrentTechnique.Passes[0].Begin();
+                effectPost.CurrentTechnique.Passes[0].Apply();
 
                 spriteBatch.Draw(texture, new Rectangle(0, 0, 1280, 720), solarColor);
 
-                effectPost.CurrentTechnique.Passes[0].End();
-                effectPost.End();
                 spriteBatch.End();
             }
         }
