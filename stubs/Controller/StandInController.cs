@@ -16,7 +16,6 @@
 
 using System;
 using System.IO;
-using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
 
@@ -57,7 +56,7 @@ namespace StandInController
 
     /// <summary>
     /// The stand-in pad. Changes take effect at SDL's next event pump (in MonoGame: at the start of the next
-    /// frame of Game.Run; a test stepping the game with RunOneFrame calls <see cref="PumpEvents"/> first).
+    /// frame of Game.Run).
     /// </summary>
     public static unsafe class StandInPad
     {
@@ -97,7 +96,6 @@ namespace StandInController
         static delegate* unmanaged<int, int> SDL_GetScancodeFromKey;
         static delegate* unmanaged<int*, byte*> SDL_GetKeyboardState;
         static delegate* unmanaged<IntPtr, IntPtr, void> SDL_AddEventWatch, SDL_DelEventWatch;
-        static delegate* unmanaged<void> SDL_PumpEvents;
         static delegate* unmanaged<IntPtr> SDL_GetError;
 
         public static string LastError { get; private set; } = "";
@@ -155,23 +153,6 @@ namespace StandInController
 
         /// <summary>All buttons up, stick centred (also forgets keys held on the keyboard).</summary>
         public static void Release() { lock (Gate) { _held = _kept = _keyboard = 0; _stickX = _stickY = 0; } }
-
-        /// <summary>
-        /// For tests that step a Game with RunOneFrame()/Tick() (which, unlike Game.Run, pump no SDL events): call
-        /// before each frame, on the game's thread. Runs MonoGame's own per-frame event loop (the private
-        /// SdlGamePlatform.SdlRunLoop that Game.Run calls before each Tick), so MonoGame registers the pad and SDL
-        /// applies the changes made here. Falls back to plain SDL_PumpEvents if that member is not found.
-        /// </summary>
-        public static void PumpEvents(object game)
-        {
-            const BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
-            Type? gameType = game.GetType();
-            while (gameType != null && gameType.FullName != "Microsoft.Xna.Framework.Game") gameType = gameType.BaseType;
-            object? platform = gameType?.GetField("Platform", flags)?.GetValue(game);
-            MethodInfo? runLoop = platform?.GetType().GetMethod("SdlRunLoop", flags);
-            if (runLoop != null) runLoop.Invoke(platform, null);
-            else if (SdlReady()) SDL_PumpEvents();
-        }
 
         static int Bit(PadButton b) => 1 << (int)b;
 
@@ -255,7 +236,6 @@ namespace StandInController
                 SDL_GetKeyboardState = (delegate* unmanaged<int*, byte*>)F("SDL_GetKeyboardState");
                 SDL_AddEventWatch = (delegate* unmanaged<IntPtr, IntPtr, void>)F("SDL_AddEventWatch");
                 SDL_DelEventWatch = (delegate* unmanaged<IntPtr, IntPtr, void>)F("SDL_DelEventWatch");
-                SDL_PumpEvents = (delegate* unmanaged<void>)F("SDL_PumpEvents");
                 SDL_GetError = (delegate* unmanaged<IntPtr>)F("SDL_GetError");
                 _sdl = h;
             }

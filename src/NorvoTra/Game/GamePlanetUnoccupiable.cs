@@ -5,7 +5,8 @@ namespace NorvoTra.Game
     using NorvoTra.System;
 
     /// <summary>
-    /// A locked starting planet that cannot be converted, drawn with a lock icon.
+    /// A starting planet that cannot be converted until its unoccupiable timer runs out, drawn with a
+    /// lock icon.
     /// </summary>
     class GamePlanetUnoccupiable : GamePlanet
     {
@@ -21,6 +22,9 @@ namespace NorvoTra.Game
 
             //modify values
             canBeConverted = false;
+            // The lock lasts until the unoccupiable timer runs out (GamePlanet.Update).
+            unoccupiableTimer.Reset();
+            unoccupiableTimer.Active = true;
             // Starts with 30 to 49 points.
             strategicPoints =RandomManager.Instance.Random.Next(30, 50);
             strategicPointRegeneration = 10;
