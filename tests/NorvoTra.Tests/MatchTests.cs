@@ -25,17 +25,18 @@ namespace NorvoTra.Tests
         /// Starts a Conquest match as the level select's Play does: the human on pad One against
         /// the given computer player (by default the passive tutorial one).
         /// </summary>
-        GamePlayerHuman StartMatch(GamePlayer opponent = null, PlayerIndex pad = PlayerIndex.One)
+        GamePlayerHuman StartMatch(GamePlayer opponent = null, PlayerIndex pad = PlayerIndex.One,
+                                   GameType type = GameType.Conquest, bool solarFlares = false)
         {
             GamePlayerHuman human = null;
             GameplayScreen match = null;
             game.Show(false);
             game.Do(() =>
             {
-                GameMapMakerManager.Instance.GameType = GameType.Conquest;
+                GameMapMakerManager.Instance.GameType = type;
                 GameMapMakerManager.Instance.MapType = MapType.Normal;
                 GameMapMakerManager.Instance.PlanetDensity = PlanetDensity.Medium;
-                GameMapMakerManager.Instance.IsRandomEvents = false;
+                GameMapMakerManager.Instance.IsRandomEvents = solarFlares;
                 human = new GamePlayerHuman { PlayerName = "Player 1", PlayerColor = Color.Red, PlayerIndex = pad };
                 opponent = opponent ?? new GamePlayerAITutorial();
                 opponent.PlayerName = "Opponent";
@@ -160,14 +161,35 @@ namespace NorvoTra.Tests
             game.WaitUntil(() => computer.NumPlanets > 1, 30, "the computer player to take a planet");
         }
 
-        [Fact]
-        public void MatchShowsGoalTextAndLineOfPower()
+        [Theory]
+        [InlineData(GameType.Conquest, "Conquer All Planets")]
+        [InlineData(GameType.KingOfTheHill, "Capture the Flag Planet for 20 seconds")]
+        public void MatchShowsGoalTextAndLineOfPower(GameType type, string goal)
         {
-            GamePlayerHuman human = StartMatch();
+            GamePlayerHuman human = StartMatch(type: type);
             game.Frames(2);
-            Assert.Contains("Conquer All Planets", game.Do(() => QueuedTexts()));
+            Assert.Contains(goal, game.Do(() => QueuedTexts()));
             // Drawing the line of power works out each side's share of the points in play.
             Assert.InRange(game.Do(() => human.PlayerPercentageControl), 0.01f, 0.99f);
+        }
+
+        [Fact]
+        public void SolarFlaresComeWhenTheOptionIsOn()
+        {
+            StartMatch(solarFlares: true);
+            Assert.True(game.Do(() => RandomEventManager.Instance.IsActive));
+            game.Do(() => RandomEventManager.Instance.TimeBetweenEvents = 1000);
+            try
+            {
+                game.WaitUntil(() => RandomEventManager.Instance.IsSolarFlare, what: "a solar flare");
+                // The flare is drawn through the post-process effect.
+                game.Frames(3);
+                Assert.True(game.Do(() => RandomEventManager.Instance.IsSolarFlare));
+            }
+            finally
+            {
+                game.Do(() => RandomEventManager.Instance.TimeBetweenEvents = 30000);
+            }
         }
 
         /// <summary>Texts the font manager has queued for this frame's draw.</summary>

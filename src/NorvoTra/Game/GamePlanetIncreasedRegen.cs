@@ -13,7 +13,7 @@ namespace NorvoTra.Game
         {
             this.content = content;
 
-            box = content.Load<Texture2D>("level/large" + RandomManager.Instance.Random.Next(1, 3).ToString());
+            box = content.Load<Texture2D>("level/medium" + RandomManager.Instance.Random.Next(1, 3).ToString());
             CreateBodyandGeomWith2DTextureGeom(physicsSimulator, 30);
 
             base.Initialize(physicsSimulator, content);
