@@ -11,8 +11,6 @@ namespace NorvoTra.Game
     {
         private static readonly Camera instance = new Camera();
 
-        private Vector2 screenCentre = new Vector2(1280 / 2, 720 / 2);
-
         private Matrix transform = Matrix.Identity;
 
         public static Camera Instance
@@ -27,7 +25,7 @@ namespace NorvoTra.Game
 
         public void Initialize(GraphicsDevice graphics)
         {
-            transform = Matrix.CreateTranslation(screenCentre.X, screenCentre.Y, 0);
+            transform = Matrix.CreateTranslation(1280 / 2, 720 / 2, 0);
         }
 
         /// <summary>
