@@ -167,6 +167,13 @@ namespace NorvoTra.Tests
             Frames(2);
         }
 
+        /// <summary>The main menu over the demo, as the game returns to it from a match.</summary>
+        public MainMenuScreen MainMenu(bool trial)
+        {
+            Show(trial, () => new BackgroundGameplayScreen(), () => new MainMenuScreen());
+            return WaitForTop<MainMenuScreen>();
+        }
+
         /// <summary>A press of the stand-in pad's button, held for a few frames.</summary>
         public void Press(PadButton button, int frames = 3)
         {

@@ -29,8 +29,7 @@ namespace NorvoTra.Tests
 
         LevelSelectMenuScreen Open(bool trial)
         {
-            game.Show(trial, () => new BackgroundGameplayScreen(), () => new MainMenuScreen());
-            game.WaitForTop<MainMenuScreen>();
+            game.MainMenu(trial);
             game.Press(PadButton.A);
             return game.WaitForTop<LevelSelectMenuScreen>();
         }

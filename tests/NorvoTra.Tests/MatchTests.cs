@@ -60,8 +60,7 @@ namespace NorvoTra.Tests
         [Fact]
         public void QuickPlayLoadsATwoPlayerConquestMatch()
         {
-            game.Show(true, () => new BackgroundGameplayScreen(), () => new MainMenuScreen());
-            game.WaitForTop<MainMenuScreen>();
+            game.MainMenu(true);
             game.Push(1, 0);
             game.Press(PadButton.A);
             Assert.Contains(game.Do(() => game.ScreenManager.GetScreens()), s => s is LoadingScreen);
@@ -310,7 +309,7 @@ namespace NorvoTra.Tests
         [Fact]
         public void DemoPlaysUnderTheMenusAndStartsOverWhenOneWins()
         {
-            game.Show(true, () => new BackgroundGameplayScreen(), () => new MainMenuScreen());
+            game.MainMenu(true);
             GamePlayer[] players = game.Do(() => PlayerManager.Instance.Players.ToArray());
             Assert.Equal(new[] { typeof(GamePlayerAIDefensive), typeof(GamePlayerAIExpansive), typeof(GamePlayerAITechnology), typeof(GamePlayerAIAggresive) },
                 players.Select(p => p.GetType()));

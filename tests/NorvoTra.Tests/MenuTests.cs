@@ -15,12 +15,6 @@ namespace NorvoTra.Tests
 
         public MenuTests(GameFixture game) { this.game = game; }
 
-        void MainMenu(bool trial)
-        {
-            game.Show(trial, () => new BackgroundGameplayScreen(), () => new MainMenuScreen());
-            game.WaitForTop<MainMenuScreen>();
-        }
-
         [Fact]
         public void StartShowsSplashOverDemoAndStartOpensMainMenuOnceTitleShown()
         {
@@ -41,7 +35,7 @@ namespace NorvoTra.Tests
         [Fact]
         public void MainMenuMovesAlongEntriesAndCreditsReturns()
         {
-            MainMenu(true);
+            game.MainMenu(true);
 
             // From Play, two to the left is Credits.
             game.Push(-1, 0);
@@ -75,7 +69,7 @@ namespace NorvoTra.Tests
         [Fact]
         public void QuitInTrialModeOffersThePurchaseWhoseExitQuits()
         {
-            MainMenu(true);
+            game.MainMenu(true);
             SelectQuitAndAsk();
             game.Press(PadButton.B);
             game.WaitForTop<MainMenuScreen>();
@@ -101,7 +95,7 @@ namespace NorvoTra.Tests
         [Fact]
         public void QuitInFullModeExitsAtOnce()
         {
-            MainMenu(false);
+            game.MainMenu(false);
             int exits = game.ExitRequests;
             SelectQuitAndAsk();
             game.Push(1, 0);
@@ -113,7 +107,7 @@ namespace NorvoTra.Tests
         [Fact]
         public void MarketplaceButtonWithNobodySignedInSaysSoAndOkCloses()
         {
-            MainMenu(true);
+            game.MainMenu(true);
             game.Press(PadButton.X, 1);
             game.WaitForTop<ConfirmationScreenOK>();
             Assert.Single(game.Do(() => game.ScreenManager.GetScreens().OfType<ConfirmationScreenOK>().ToArray()));

@@ -18,8 +18,7 @@ namespace NorvoTra.Tests
         [Fact]
         public void EachLessonRunsAndBackReturnsToTheTutorialMenu()
         {
-            game.Show(true, () => new BackgroundGameplayScreen(), () => new MainMenuScreen());
-            game.WaitForTop<MainMenuScreen>();
+            game.MainMenu(true);
             game.Push(-1, 0);
             game.Press(PadButton.A);
             game.WaitForTop<TutorialMenuScreen>();

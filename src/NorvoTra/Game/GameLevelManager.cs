@@ -202,15 +202,20 @@ namespace NorvoTra.Game
         }
         #endregion 
 
+        /// <summary>
+        /// Domination and Demo players start on GamePlanetStart; every other mode starts them on
+        /// the locked GamePlanetUnoccupiable type. The map maker makes one such planet a player.
+        /// </summary>
+        public static Type StartPlanetType(GameType gameType)
+        {
+            if (gameType == GameType.Domination || gameType == GameType.Demo)
+                return typeof(GamePlanetStart);
+            return typeof(GamePlanetUnoccupiable);
+        }
+
         public void SetPlayerPlanet()
         {
-            Type type = null;
-            // Domination and Demo players start on GamePlanetStart; every other mode starts them
-            // on the locked GamePlanetUnoccupiable type.
-            if (GameType == GameType.Domination || GameType == GameType.Demo)
-                type = typeof(GamePlanetStart);
-            else
-                type = typeof(GamePlanetUnoccupiable);
+            Type type = StartPlanetType(GameType);
             
             foreach (GamePlayer player in PlayerManager.Instance.Players)
             {

@@ -119,8 +119,7 @@ namespace NorvoTra.Game
             Random random = RandomManager.Instance.Random;
 
             // The start planets are of the type GameLevelManager.SetPlayerPlanet looks for.
-            Type startPlanetType = (gameType == GameType.Domination || gameType == GameType.Demo)
-                ? typeof(GamePlanetStart) : typeof(GamePlanetUnoccupiable);
+            Type startPlanetType = GameLevelManager.StartPlanetType(gameType);
 
             if (gameType == GameType.KingOfTheHill)
                 AddPlanet(typeof(GamePlanetControlPoint), -1, true);
