@@ -128,6 +128,12 @@ namespace NorvoTra.Tests
                 GamePlanet unowned = Planet(typeof(GamePlanetUnoccupiable), null, 20);
                 unowned.Collide(Ship(red, unowned, 50), EventArgs.Empty);
                 Assert.Same(red, unowned.PlayerOwner);
+
+                // Setting a protected planet up afresh lifts its protection.
+                GamePlanet captured = Planet(typeof(GamePlanetSmall), blue, 20);
+                captured.NoZergRush(5000);
+                captured.Initialize(PhysicsSimulator.Instance, game.Game.Content);
+                Assert.True(captured.CanBeConverted);
             });
         }
 
@@ -238,6 +244,18 @@ namespace NorvoTra.Tests
                 ship.Update(Elapsed(1));
                 Assert.Equal(5, ship.StrategicPoints);
                 GameLevelManager.Instance.DegradationMutator = DegradationMutator.Normal;
+
+                // A ship set up again for a new flight starts its degradation afresh.
+                ship.Update(Elapsed(999));
+                ship.Initialize(PhysicsSimulator.Instance, game.Game.Content, 100);
+                ship.Update(Elapsed(600));
+                Assert.Equal(100, ship.StrategicPoints);
+
+                // The ship after one that has landed is still updated in that frame.
+                GameShip behind = Ship(red, target, 100);
+                ship.Destroy();
+                GameShipManager.Instance.Update(Elapsed(1500));
+                Assert.Equal(80, behind.StrategicPoints);
             });
         }
 
@@ -287,13 +305,50 @@ namespace NorvoTra.Tests
 
                 flag.PlayerOwner = red;
                 Hold(15);
-                // Losing the flag starts the hold over.
+                // Losing the flag, to nobody or to another player, starts the hold over.
+                flag.PlayerOwner = null;
+                Hold(1);
                 flag.PlayerOwner = blue;
                 Hold(15);
                 for (int i = 0; i < 10; i++)
                     levels.Update(Elapsed(999));
                 Assert.Same(blue, levels.CheckForKingOfTheHillWin());
                 GamePlanetManager.Instance.PlanetList.Clear();
+            });
+        }
+
+        [Fact]
+        public void PlanetSearchesFindOnlyWhatTheyAskFor()
+        {
+            On(() =>
+            {
+                var red = Player<GamePlayerAITutorial>("Red");
+                var blue = Player<GamePlayerAITutorial>("Blue");
+                GamePlanet free = Planet(typeof(GamePlanetSmall));
+                GamePlanet own = Planet(typeof(GamePlanetSmall), red);
+                own.Body.Position = new Vector2(10, 0);
+                GamePlanet enemy = Planet(typeof(GamePlanetSmall), blue);
+                enemy.Body.Position = new Vector2(300, 0);
+                GamePlanetManager.Instance.PlanetList.AddRange(new[] { free, own, enemy });
+
+                Assert.Same(enemy, GamePlanetManager.Instance.GetClosestOccupiedPlanet(Vector2.Zero, red));
+                // A free planet of another type is no start planet.
+                Assert.Null(GamePlanetManager.Instance.StartingGetRandomUnoccupiedPlanet(typeof(GamePlanetUnoccupiable)));
+                GamePlanetManager.Instance.PlanetList.Clear();
+            });
+        }
+
+        [Fact]
+        public void EmittersFollowTheirHostAtTheirOffset()
+        {
+            On(() =>
+            {
+                GamePlanet host = Planet(typeof(GamePlanetSmall));
+                host.Body.Position = new Vector2(100, 50);
+                host.Body.Rotation = 0;
+                var emitter = new NorvoTra.System.ParticleEmitter { Host = host, EmitterOffSet = new Vector2(10, 0) };
+                emitter.Update(Elapsed(16));
+                Assert.Equal(new Vector2(110, 50), emitter.Position);
             });
         }
 

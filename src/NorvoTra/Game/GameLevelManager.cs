@@ -146,7 +146,7 @@ namespace NorvoTra.Game
         #region Update And Draw Methods
         public void Update(GameTime gameTime)
         {
-            currentTime += gameTime.ElapsedGameTime.Milliseconds;
+            currentTime += (int)gameTime.ElapsedGameTime.TotalMilliseconds;
             planetControlTime.Update(gameTime);
             fontManager.DisplayDebugText("Num of Players: " + PlayerManager.Instance.Players.Count);
 
@@ -173,7 +173,7 @@ namespace NorvoTra.Game
         public void DrawGrid(SpriteBatch spriteBatch)
         {
             Vector2 start = upperLeft;
-            Vector2 end = new Vector2(lowerRight.X, upperLeft.Y);
+            Vector2 end = new Vector2(upperLeft.X, lowerRight.Y);
 
             Vector2 start2 = new Vector2(upperLeft.X, upperLeft.Y); ;
             Vector2 end2 = new Vector2(lowerRight.X, upperLeft.Y);
@@ -299,7 +299,8 @@ namespace NorvoTra.Game
             {
                 // A change of owner restarts the hold from zero.
                 winningPlanetOwner = controlPanet.PlayerOwner;
-                HUDManager.Instance.AddTextPopUp(Vector2.Zero, winningPlanetOwner.PlayerName + " has taken the flag planet!", winningPlanetOwner.PlayerColor, 3000, 1, false, true);
+                if (winningPlanetOwner != null)
+                    HUDManager.Instance.AddTextPopUp(Vector2.Zero, winningPlanetOwner.PlayerName + " has taken the flag planet!", winningPlanetOwner.PlayerColor, 3000, 1, false, true);
                 planetControlTime.Reset();
             }
             // check if the winning player has control for the time needed else just update time

@@ -152,6 +152,7 @@ namespace NorvoTra.Game
 
             textureColor = Color.Gray;
             unoccupiableTimer.Active = false;
+            canBeConverted = true;
         }
 
         private bool initialized = false;
@@ -266,6 +267,10 @@ namespace NorvoTra.Game
                 if (upgradeType == UpgradeType.PlanetCap)
                 {
                     strategicCapBonus = 150;
+                }
+                else
+                {
+                    strategicCapBonus = 0;
                 }
 
                 // The clamp also cuts points delivered by friendly ships; with cap 400 and the

@@ -154,14 +154,14 @@ namespace NorvoTra.Game
             if (planets.Count == 0)
                 return null;
 
-            // The search starts from planets[0] whatever its owner, so if that planet is nearest
-            // it comes back even when it is unowned or belongs to ignorePlayer.
-            GamePlanet returnPlanet = planets[0];
+            // Null when no other player owns a planet.
+            GamePlanet returnPlanet = null;
             foreach (GamePlanet planet in planets)
             {
                 if (planet.PlayerOwner != null && planet.PlayerOwner != ignorePlayer &&
+                    (returnPlanet == null ||
                     Vector2.Distance(returnPlanet.Body.Position, position) >
-                    Vector2.Distance(planet.Body.Position, position))
+                    Vector2.Distance(planet.Body.Position, position)))
                     returnPlanet = planet;
             }
 
@@ -205,8 +205,8 @@ namespace NorvoTra.Game
         {
             GamePlanet planet = null;
 
-            // If free planets exist but none is of the requested type, this loop never ends.
-            while (AreThereUnoccupiedPlanets())
+            // Draws until a free planet of the requested type comes up; null when there is none.
+            while (planets.Exists(p => p.PlayerOwner == null && p.GetType() == gamePlanet))
             {
                 planet = planets[Random.Instance.Random.Next(0, planets.Count)];
                 if (planet.PlayerOwner == null &&
@@ -240,8 +240,6 @@ namespace NorvoTra.Game
         public GamePlanet ClosestOccupiedPlanet(GamePlanet planet, GamePlayer player,
                                                           bool playerControlledPlanet)
         {
-            // In the not-player-controlled branch below the loop does not skip the given planet
-            // itself, so with distance 0 it can win over the random pick.
             GamePlanet returnPlanet = GetRandomPlanet(player, playerControlledPlanet, planet);
 
             if (returnPlanet == null || planet == null)
@@ -260,7 +258,7 @@ namespace NorvoTra.Game
                 }
                 else
                 {
-                    if (planets[i].PlayerOwner != player &&
+                    if (planets[i].PlayerOwner != player && planets[i] != planet &&
                         Vector2.Distance(returnPlanet.Body.Position, planetBodyPosition) >
                         Vector2.Distance(planets[i].Body.Position, planetBodyPosition))
                         returnPlanet = planets[i];

@@ -234,9 +234,6 @@ namespace NorvoTra.Game
             ship.TargetPlanet = targetPlanet;
             ship.SourcePlanet = sourcePlanet;
 
-            // Give it a Position
-            ship.Body.Position = position;
-
             ship.Body.ApplyForce(Vector2.One * RandomManager.Instance.Random.Next(-2000, 2000));
 
             ship.PlayerOwner = this;
@@ -249,6 +246,9 @@ namespace NorvoTra.Game
             position.Y = position.Y + RandomManager.Instance.Random.Next(
                 -sourcePlanet.Box.Height / 3,
                  sourcePlanet.Box.Height / 3);
+
+            // Give it a Position
+            ship.Body.Position = position;
 
             //Debit
             sourcePlanet.StrategicPoints -= ship.StrategicPoints;

@@ -102,6 +102,7 @@ namespace NorvoTra.Game
                      // Expansion phase: free planets remain and this player holds fewer than 4.
                      if (GamePlanetManager.Instance.AreThereUnoccupiedPlanets() && (GamePlanetManager.Instance.GetPlayerPlanetCount(this) < 4))
                      {
+                         planet = GamePlanetManager.Instance.GetClosestUnOccupiedPlanet(FindMidPointOfSourcePlanets());
                          if (colPlanet != null)
                          {
                              if (colPlanet.PlayerOwner != this && colPlanet.PlayerOwner != null)
@@ -109,7 +110,6 @@ namespace NorvoTra.Game
                                  planet = colPlanet;
                              }
                          }
-                         planet = GamePlanetManager.Instance.GetClosestUnOccupiedPlanet(FindMidPointOfSourcePlanets());
                      }
                      else
                      {

@@ -104,10 +104,8 @@ namespace NorvoTra.Game
                 // if there are unowned planets and player has less than 8 planets find the closest unoccupied planet
                 if (GamePlanetManager.Instance.AreThereUnoccupiedPlanets() && GamePlanetManager.Instance.GetPlayerPlanetCount(this) < 8)
                 {
-                    // The control point target chosen here is always replaced by the closest
-                    // unoccupied planet on the following line.
-                    if (cpplanet != null && cpplanet.PlayerOwner != this && cpplanet.PlayerOwner != null) planet = cpplanet; 
                     planet = GamePlanetManager.Instance.GetClosestUnOccupiedPlanet(this.FindMidPointOfSourcePlanets());  
+                    if (cpplanet != null && cpplanet.PlayerOwner != this && cpplanet.PlayerOwner != null) planet = cpplanet; 
                 }
                 else
                 {

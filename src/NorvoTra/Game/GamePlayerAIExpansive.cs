@@ -97,10 +97,10 @@ namespace NorvoTra.Game
                 // if not unoccupied planets left attack belligerently
                 if (GamePlanetManager.Instance.AreThereUnoccupiedPlanets() && GamePlanetManager.Instance.GetPlayerPlanetCount(this) < 6)
                 {
+                    planet = GamePlanetManager.Instance.GetClosestUnOccupiedPlanet(FindMidPointOfSourcePlanets());
+
                     if (controlPoint != null && controlPoint.PlayerOwner != this && controlPoint.PlayerOwner != null)
                         planet = controlPoint;
-
-                    planet = GamePlanetManager.Instance.GetClosestUnOccupiedPlanet(FindMidPointOfSourcePlanets());
                 }
                 else
                 {

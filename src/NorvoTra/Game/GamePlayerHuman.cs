@@ -120,10 +120,10 @@ namespace NorvoTra.Game
             // mark the player as activated
             playerActivated = true;
 
-            // add event handlers for player login and logout events
+            // add event handlers for player login and logout events, once however often this runs
+            SignedInGamer.SignedOut -= SignedInGamer_SignedOut;
             SignedInGamer.SignedOut += new EventHandler<SignedOutEventArgs>(SignedInGamer_SignedOut);
-            // Handlers are added on every call, so joining more than once runs each handler that
-            // many times.
+            SignedInGamer.SignedIn -= SignedInGamer_SignedIn;
             SignedInGamer.SignedIn += new EventHandler<SignedInEventArgs>(SignedInGamer_SignedIn);
         }
 

@@ -87,6 +87,7 @@ namespace NorvoTra.Game
             visibilityAlpha = 0;
             active = true;
             this.strategicPoints = strategicPoints;
+            degradeTick.Reset();
 
             // Load Initial Content
             this.content = content;

@@ -173,6 +173,7 @@ namespace NorvoTra.Game
                     // Insert, remove it
                     shipPool.Insert(ships[i]);
                     ships.RemoveAt(i);
+                    i--;
                 }
                 else
                 {

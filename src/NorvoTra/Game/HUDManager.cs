@@ -104,6 +104,7 @@ namespace NorvoTra.Game
                     // An expired pop-up goes back to the pool before it leaves the active list.
                     textPopUpPool.Insert(textPopUps[i]);
                     textPopUps.RemoveAt(i);
+                    i--;
                 }
             }
             // The goal text is only shown when the caller asks for the HUD this frame.

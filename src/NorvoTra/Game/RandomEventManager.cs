@@ -150,7 +150,7 @@ namespace NorvoTra.Game
 
             // Accumulates seconds since the start and never wraps. The shader reads it as fTimer
             // for its animation.
-            solarFlareEffectTimer += (float)gameTime.ElapsedGameTime.Milliseconds / 1000.0f;
+            solarFlareEffectTimer += (float)gameTime.ElapsedGameTime.TotalMilliseconds / 1000.0f;
 
             effectPost.Parameters["fTimer"].SetValue(solarFlareEffectTimer);
         }

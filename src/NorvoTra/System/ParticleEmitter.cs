@@ -96,10 +96,8 @@ namespace NorvoTra.System
             float distance = Vector2.Distance(Vector2.Zero, emitterOffSet);
             Vector2 direction = RotateVectorByRadian(emitterOffSet, host.Body.Rotation);
 
-            // Normalize is skipped when either component is zero, so an axis-aligned direction
-            // stays un-normalized. The position is right only because rotation keeps the length
-            // anyway.
-            if (direction.X != 0.0f && direction.Y != 0.0f) { direction.Normalize(); }
+            // Normalize is skipped only for a zero offset, which has no direction.
+            if (direction.X != 0.0f || direction.Y != 0.0f) { direction.Normalize(); }
 
             this.position = host.Body.Position + direction * distance;
         }

@@ -58,8 +58,8 @@ namespace NorvoTra.System
             // and lifetime counters.
             if (isSpewing == false) { return; }
 
-            currentSpewInterval += gameTime.ElapsedGameTime.Milliseconds;
-            currentLifeTime += gameTime.ElapsedGameTime.Milliseconds;
+            currentSpewInterval += (int)gameTime.ElapsedGameTime.TotalMilliseconds;
+            currentLifeTime += (int)gameTime.ElapsedGameTime.TotalMilliseconds;
 
             if (currentSpewInterval >= this.spewInterval)
             {

@@ -26,8 +26,8 @@ namespace NorvoTra.System
             // at the last position.
             base.Update(gameTime);
 
-            currentSpewInterval += gameTime.ElapsedGameTime.Milliseconds;
-            currentLifeTime += gameTime.ElapsedGameTime.Milliseconds;
+            currentSpewInterval += (int)gameTime.ElapsedGameTime.TotalMilliseconds;
+            currentLifeTime += (int)gameTime.ElapsedGameTime.TotalMilliseconds;
 
             if (currentSpewInterval >= this.spewInterval)
             {

@@ -105,7 +105,7 @@ namespace NorvoTra.System
            
                 // Elapsed time is counted in whole milliseconds, so maxLife is a lifetime in
                 // milliseconds.
-                this.currentTime += gameTime.ElapsedGameTime.Milliseconds;
+                this.currentTime += (int)gameTime.ElapsedGameTime.TotalMilliseconds;
                 if (scaling)
                 {
                     // Scale is the fraction of life used up. With maxLife 500, after 250 ms the

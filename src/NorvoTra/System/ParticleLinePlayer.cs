@@ -58,7 +58,7 @@ namespace NorvoTra.System
         {
             // currentTime * 255 / maxLifeTime maps the age to opacity: at half life, 255 - 127 =
             // 128. maxLifeTime must be non-zero.
-            currentTime += gameTime.ElapsedGameTime.Milliseconds;
+            currentTime += (int)gameTime.ElapsedGameTime.TotalMilliseconds;
 
             // Gradually make the particle transparent and thinner.
             byte value = (byte)(255 - 255 * currentTime / maxLifeTime);
@@ -70,6 +70,11 @@ namespace NorvoTra.System
             // switched off in that same Update.
             if (currentTime >= maxLifeTime)
                 Active = false;
+
+            // A predecessor that has expired goes back to the pool and may be reused elsewhere,
+            // so the link to it ends here.
+            if (previousParticle != null && !previousParticle.Active)
+                previousParticle = null;
         }
 
         public override void Draw(SpriteBatch spriteBatch)

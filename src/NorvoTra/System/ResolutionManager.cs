@@ -25,9 +25,9 @@ namespace NorvoTra.System
         private GraphicsDeviceManager graphics;
 
         /// <summary>
-        /// Indexed by (int)ScreenMode. Rows 0-9 are 4:3 and 5:4 sizes, and rows from 10 on are
-        /// counted as widescreen by Mode. Reordering the rows changes both the resolution picked
-        /// and the widescreen flag.
+        /// Indexed by (int)ScreenMode. Rows 0-9 are 4:3 and 5:4 sizes, and rows from 10 on, but for
+        /// row 20 (640x480), are counted as widescreen by Mode. Reordering the rows changes both the
+        /// resolution picked and the widescreen flag.
         /// </summary>
         private static readonly int[,] resolutions = { { 800, 600 },
                                                         { 1024, 768 },
@@ -137,9 +137,8 @@ namespace NorvoTra.System
                 screenWidth = resolutions[(int)currentMode, 0];
                 screenHeight = resolutions[(int)currentMode, 1];
 
-                // Row 20 (640x480) also counts as widescreen here, because only the index is
-                // compared.
-                if ((int)currentMode >= 10)
+                // Row 20 (640x480) is 4:3, so it is the one row from 10 on that is not widescreen.
+                if ((int)currentMode >= 10 && currentMode != ScreenMode.tv480i)
                 {
                     widescreen = true;
                 }

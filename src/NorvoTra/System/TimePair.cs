@@ -61,7 +61,7 @@ namespace NorvoTra.System
             // restarting.
             if (active == false) { return; }
 
-            this.current += time.ElapsedGameTime.Milliseconds;
+            this.current += (int)time.ElapsedGameTime.TotalMilliseconds;
         }
 
         public void Update(int time)
