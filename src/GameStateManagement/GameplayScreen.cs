@@ -151,6 +151,8 @@ namespace GameStateManagement
         public override void UnloadContent()
         {
             content.Unload();
+            renderTarget.Dispose();
+            spriteBatch.Dispose();
         }
 
 

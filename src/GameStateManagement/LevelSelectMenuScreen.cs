@@ -591,6 +591,8 @@ namespace GameStateManagement
 
             // See if the player already has a player 
             if (CheckIfMenuEntryHasPlayer(currMenu, "Press Here")) return;
+            // Another pad's seat stays as it is.
+            if (currMenu.Player != null) return;
             // This stops a controller index that already has a human in playerList from joining a
             // second seat.
             if (IsPlayerIndexCommited(currMenu.PlayerIndex)) return;
@@ -643,8 +645,8 @@ namespace GameStateManagement
         /// </summary>
         bool CheckIfMenuEntryHasPlayer (MenuEntryPlayer menuEntryPlayer, string defaultText)
         {
-            // Do we already have a player?
-            if (menuEntryPlayer.Player != null && menuEntryPlayer.PlayerIndex == menuEntryPlayer.PlayerIndex)
+            // Do we already have a player of the pad that pressed?
+            if (menuEntryPlayer.Player != null && ((GamePlayerHuman)menuEntryPlayer.Player).PlayerIndex == menuEntryPlayer.PlayerIndex)
             {
                 // Remove our previous player from the list
                 playerList.Remove(menuEntryPlayer.Player);
@@ -906,7 +908,7 @@ namespace GameStateManagement
             }
 
             // Calculate our title position
-            Vector2 titleSize = font.MeasureString(menuTitle);
+            Vector2 titleSize = bigFont.MeasureString(menuTitle);
 
             // Set the title position
             titlePosition = new Vector2((ResolutionManager.Instance.ScreenWidth / 2 - (titleSize.X / 2)), 50);

@@ -333,11 +333,11 @@ namespace GameStateManagement
         /// </summary>
         public virtual int GetHeight(MenuScreen screen)
         {
-            // Without a texture the height is the font's line spacing; with one it is the unscaled
-            // texture height.
+            // Without a texture the height is the drawn font's line spacing; with one it is the
+            // unscaled texture height.
             if (buttonTexture == null)
             {
-                return screen.ScreenManager.Font.LineSpacing;
+                return (bigFont ? screen.ScreenManager.BigFont : screen.ScreenManager.Font).LineSpacing;
             }
             else
             {

@@ -57,7 +57,7 @@ namespace GameStateManagement
         public MenuEntryMultiSelect()
             : base("")
         {
-
+            right.Selected += new EventHandler<EventArgs>(right_Selected);
         }
 
         /// <summary>
@@ -87,13 +87,14 @@ namespace GameStateManagement
         {
             foreach (string entry in entries)
                 options.Add(entry);
-
-            right.Selected += new EventHandler<EventArgs>(right_Selected);
         }
 
         public void RemoveEntry(string entry)
         {
             options.Remove(entry);
+            // Removing the last option while it is selected wraps the choice to the first.
+            if (currentEntry >= options.Count)
+                currentEntry = 0;
         }
 
 

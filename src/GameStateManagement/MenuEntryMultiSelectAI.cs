@@ -53,6 +53,8 @@ namespace GameStateManagement
       public MenuEntryMultiSelectAI()
          : base("")
       {
+         left.Selected += left_Selected;
+         right.Selected += right_Selected;
       }
 
 
@@ -88,11 +90,6 @@ namespace GameStateManagement
          {
             options.Add(entry);
          }
-
-         // Handlers are attached on every call, so calling AddEntry more than once makes each
-         // arrow press step several options at once.
-         left.Selected += left_Selected;
-         right.Selected += right_Selected;
       }
 
       /// <summary>
@@ -101,9 +98,12 @@ namespace GameStateManagement
       /// <param name="entry"></param>
       public void RemoveEntry(string entry)
       {
-         // Removing an entry can leave currentEntry past the end of the list, making the next
-         // lookup throw.
          options.Remove(entry);
+         // Removing the last option while it is selected wraps the choice to the first.
+         if (currentEntry >= options.Count)
+         {
+            currentEntry = 0;
+         }
       }
 
       /// <summary>

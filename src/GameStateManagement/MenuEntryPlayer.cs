@@ -126,8 +126,9 @@ namespace GameStateManagement
          // Text is centred on the entry position, then moved 40 px down below the portrait.
          Vector2 origin = position + addedPosition;
 
-         origin.X -= font.MeasureString(text).X / 2;
-         origin.Y -= font.MeasureString(text).Y / 2;
+         string shownText = player != null ? player.PlayerName : text;
+         origin.X -= font.MeasureString(shownText).X / 2;
+         origin.Y -= font.MeasureString(shownText).Y / 2;
 
          origin.Y += 40;
 

@@ -318,7 +318,7 @@ namespace GameStateManagement
                 position.Y += menuEntry.GetHeight(this) + 10;
             }
 
-            Vector2 size = font.MeasureString(menuTitle);
+            Vector2 size = bigFont.MeasureString(menuTitle);
             titlePosition = new Vector2(NorvoTra.System.ResolutionManager.Instance.ScreenWidth/2 - size.X/2,50);
             titleColor = new Color((byte)255, (byte)255, (byte)255, TransitionAlpha);
 

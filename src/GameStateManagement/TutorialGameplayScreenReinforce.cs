@@ -34,7 +34,7 @@ namespace GameStateManagement
 
             // Add player one
             GamePlayer player = new GamePlayerAIAggresive();
-            player.PlayerColor = Color.Blue;
+            player.PlayerColor = Color.Red;
             player.PlayerName = "Tutorial AI";
             playerManager.AddPlayer(player);
 

@@ -147,5 +147,32 @@ namespace NorvoTra.Tests
             Choose(screen, Randomize);
             Assert.NotEqual(map, Map());
         }
+
+        [Fact]
+        public void OptionRowsStepOneOptionAPressAndKeepAChoiceWhenOneIsRemoved()
+        {
+            game.Do(() =>
+            {
+                var row = new MenuEntryMultiSelect();
+                row.AddEntry("Normal");
+                row.AddEntry("Slow", "Fast");
+                row.Right.OnSelectEntry();
+                Assert.Equal("Slow", row.GetSelectedEntry());
+                row.SetDefaultEntry(2);
+                row.RemoveEntry("Fast");
+                Assert.Equal("Normal", row.GetSelectedEntry());
+
+                var difficulty = new MenuEntryMultiSelectAI();
+                difficulty.AddEntry("Medium");
+                difficulty.AddEntry("Hard", "Crazy");
+                difficulty.Right.OnSelectEntry();
+                Assert.Equal("Hard", difficulty.GetSelectedEntry());
+                difficulty.Left.OnSelectEntry();
+                Assert.Equal("Medium", difficulty.GetSelectedEntry());
+                difficulty.SetDefaultEntry(2);
+                difficulty.RemoveEntry("Crazy");
+                Assert.Equal("Medium", difficulty.GetSelectedEntry());
+            });
+        }
     }
 }

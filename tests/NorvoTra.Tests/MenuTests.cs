@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Threading;
 using GameStateManagement;
+using Microsoft.Xna.Framework;
 using NorvoTra.Game;
 using StandInController;
 using Xunit;
@@ -114,6 +115,21 @@ namespace NorvoTra.Tests
 
             game.Press(PadButton.A);
             game.WaitForTop<MainMenuScreen>();
+        }
+
+        class TitledMenu : MenuScreen
+        {
+            public TitledMenu() : base("Options", false) { }
+            public Vector2 Title => titlePosition;
+        }
+
+        [Fact]
+        public void MenuTitlesAreCentredInTheFontTheyAreDrawnIn()
+        {
+            var menu = new TitledMenu();
+            game.Show(false, () => menu);
+            game.WaitForTop<TitledMenu>();
+            game.Do(() => Assert.Equal(NorvoTra.System.ResolutionManager.Instance.ScreenWidth / 2 - game.ScreenManager.BigFont.MeasureString("Options").X / 2, menu.Title.X));
         }
     }
 }
