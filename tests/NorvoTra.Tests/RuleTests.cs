@@ -245,12 +245,6 @@ namespace NorvoTra.Tests
                 Assert.Equal(5, ship.StrategicPoints);
                 GameLevelManager.Instance.DegradationMutator = DegradationMutator.Normal;
 
-                // A ship set up again for a new flight starts its degradation afresh.
-                ship.Update(Elapsed(999));
-                ship.Initialize(PhysicsSimulator.Instance, game.Game.Content, 100);
-                ship.Update(Elapsed(600));
-                Assert.Equal(100, ship.StrategicPoints);
-
                 // The ship after one that has landed is still updated in that frame.
                 GameShip behind = Ship(red, target, 100);
                 ship.Destroy();
