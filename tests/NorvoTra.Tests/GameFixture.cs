@@ -33,7 +33,7 @@ namespace NorvoTra.Tests
         readonly Thread thread;
         Exception crash;
         bool closing;
-        volatile int framesDrawn;
+        volatile int framesDrawn, updatesRun;
 
         public GameStart Game { get; private set; }
         public ScreenManager ScreenManager { get; private set; }
@@ -84,6 +84,7 @@ namespace NorvoTra.Tests
 
             public override void Update(GameTime gameTime)
             {
+                fixture.updatesRun++;
                 while (fixture.work.TryDequeue(out Action action))
                     action();
             }
@@ -192,28 +193,37 @@ namespace NorvoTra.Tests
             Frames(3);
         }
 
-        /// <summary>Holds the left stick until the cursor it drives is within 5 px of the target.</summary>
-        public void SteerTo(Func<Vector2> cursor, Vector2 target, int seconds = 10)
+        /// <summary>
+        /// Moves the cursor the left stick drives to within 4 px of the target, in pulses: the stick is held
+        /// for a frame and let go, so the cursor is at rest when it is read. A slow machine runs many updates a
+        /// frame, so each pulse aims at most of the distance left over as many updates as the last pulse moved.
+        /// </summary>
+        public void SteerTo(Func<Vector2> cursor, Vector2 target, int seconds = 30)
         {
             var clock = Stopwatch.StartNew();
-            bool stopped = false;
+            float updates = 1;
+            Vector2 at = Do(cursor);
             while (true)
             {
-                Vector2 offset = target - Do(cursor);
-                bool there = Math.Abs(offset.X) <= 4 && Math.Abs(offset.Y) <= 4;
-                if (there && stopped)
+                Vector2 offset = target - at;
+                if (Math.Abs(offset.X) <= 4 && Math.Abs(offset.Y) <= 4)
                     break;
                 Assert.True(clock.Elapsed.TotalSeconds < seconds, "cursor did not reach " + target);
-                // Screen y grows downward, the stick's y upward. Full deflection moves 5 px an
-                // update; the stick eases off near the target, staying above its dead zone.
-                StandInPad.SetLeftStick(Axis(offset.X), -Axis(offset.Y));
-                stopped = there;
-                Frames(there ? 2 : 1);
+                Vector2 step = Vector2.Clamp(offset * 0.7f / updates, new Vector2(-5), new Vector2(5));
+                // Screen y grows downward, the stick's y upward.
+                StandInPad.SetLeftStick(Axis(step.X), -Axis(step.Y));
+                Frames(1);
+                StandInPad.SetLeftStick(0, 0);
+                Frames(0);
+                Vector2 moved = Do(cursor) - at;
+                at += moved;
+                updates = Math.Max(1, Math.Abs(step.X) > Math.Abs(step.Y) ? moved.X / step.X : moved.Y / step.Y);
             }
         }
 
-        static float Axis(float offset) =>
-            Math.Abs(offset) <= 4 ? 0 : Math.Sign(offset) * Math.Clamp(Math.Abs(offset) / 100, 0.3f, 1f);
+        // The stick that moves the cursor this far an update, at most the 5 px of full deflection. MonoGame's
+        // dead zone drops the first 0.24 of each axis and stretches the rest over 0..1.
+        static float Axis(float step) => step == 0 ? 0 : Math.Sign(step) * (0.24f + 0.76f * Math.Abs(step) / 5);
 
         /// <summary>A key pressed on the game window, as a user does it (xdotool).</summary>
         public void Key(string key)

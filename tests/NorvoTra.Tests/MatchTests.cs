@@ -128,6 +128,7 @@ namespace NorvoTra.Tests
             Assert.Equal(0, ShipsOf(human));
 
             // A shoulder selects all own planets; Y upgrades those with 125 points.
+            game.Do(() => { other.StrategicPoints = 130; home.StrategicPoints = 130; });
             game.Press(PadButton.RightShoulder);
             game.Press(PadButton.Y);
             game.Do(() =>
