@@ -33,7 +33,7 @@ namespace NorvoTra.Tests
         readonly Thread thread;
         Exception crash;
         bool closing;
-        volatile int framesDrawn, updatesRun;
+        volatile int framesDrawn;
 
         public GameStart Game { get; private set; }
         public ScreenManager ScreenManager { get; private set; }
@@ -84,7 +84,6 @@ namespace NorvoTra.Tests
 
             public override void Update(GameTime gameTime)
             {
-                fixture.updatesRun++;
                 while (fixture.work.TryDequeue(out Action action))
                     action();
             }
