@@ -109,7 +109,7 @@ namespace GameStateManagement
 
             // Buttons start 100 px below screen centre and step 200 px right per entry, unless an
             // entry uses a manual position.
-            Vector2 backLocation = dimensions / 2;
+            Vector2 entryPosition = dimensions / 2;
             Rectangle messageRectangle = new Rectangle((int)messageLocation.X - 32,
                                                    (int)messageLocation.Y - 16,
                                                    (int)messageSize.X + 64,
@@ -124,7 +124,7 @@ namespace GameStateManagement
             DrawText(font, message, messageLocation, color, 0, Vector2.Zero, 1f);
 
             // move down
-            backLocation.Y += 100;
+            entryPosition.Y += 100;
             // Draw each menu entry in turn.
             for (int i = 0; i < menuEntries.Count; i++)
             {
@@ -132,10 +132,10 @@ namespace GameStateManagement
 
                 bool isSelected = IsActive && (i == selectedEntry);
 
-                menuEntry.Draw(this, backLocation, isSelected, gameTime);
+                menuEntry.Draw(this, entryPosition, isSelected, gameTime);
 
                 // move across
-                backLocation.X += 200;
+                entryPosition.X += 200;
             }
 
             spriteBatch.End();

@@ -21,7 +21,7 @@ namespace GameStateManagement
         MenuEntry quitGameMenuEntry = new MenuEntry("Exit");
 
         private Texture2D winTexture;
-        Texture2D defaultBackground;
+        Texture2D defaultPortrait;
 
         /// <summary>
         /// Shares this screen's ContentManager once loaded, so its assets are released with this
@@ -44,7 +44,7 @@ namespace GameStateManagement
             rematchMenuEntry.LoadButtonContents(content, "menu/button_up", "menu/button_down");
             quitGameMenuEntry.LoadButtonContents(content, "menu/menu_btn_up", "menu/menu_btn_down");
 
-             defaultBackground = content.Load<Texture2D>("Menu/defaultPlayerPortrait");
+             defaultPortrait = content.Load<Texture2D>("Menu/defaultPlayerPortrait");
              winTexture = content.Load<Texture2D>("menu/levelFinish");
              // Shows the reticule while this screen is up. Rematch hides it again.
              Reticule.Instance.DrawReticule = true;
@@ -224,7 +224,7 @@ namespace GameStateManagement
             }
             else
             {
-                spriteBatch.Draw(defaultBackground, new Vector2(260, 460), Color.White);
+                spriteBatch.Draw(defaultPortrait, new Vector2(260, 460), Color.White);
                 DrawText(font, "Player", new Vector2(280, 530), titleColor, 0, titleOrigin, titleScale);
             }
 
@@ -266,7 +266,7 @@ namespace GameStateManagement
                     titleOrigin.Y = size.Y / 2;
                     DrawText(font, playerName, namePosition, titleColor, 0, titleOrigin, titleScale);
                     namePosition.X += titleOrigin.X + 70;
-                    spriteBatch.Draw(defaultBackground, namePosition, null, Color.White, 0.0f, new Vector2(defaultBackground.Width / 2, defaultBackground.Height / 2), .7f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(defaultPortrait, namePosition, null, Color.White, 0.0f, new Vector2(defaultPortrait.Width / 2, defaultPortrait.Height / 2), .7f, SpriteEffects.None, 0);
                     namePosition.Y += 70;
                 }
             }

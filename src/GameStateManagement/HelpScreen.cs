@@ -12,29 +12,29 @@ namespace GameStateManagement
     public class HelpScreen : MenuScreen
     {
         Texture2D backgroundTexture;
-        MenuEntry yesMenuEntry = new MenuEntry( "   Menu" );
+        MenuEntry backMenuEntry = new MenuEntry( "   Menu" );
 
         public override void LoadContent()
         {
             base.LoadContent();
 
             backgroundTexture = content.Load<Texture2D>("menu/controllercontrols");
-            yesMenuEntry.LoadButtonContents(content, "menu/menu_btn_UP", "menu/menu_btn_down");
+            backMenuEntry.LoadButtonContents(content, "menu/menu_btn_UP", "menu/menu_btn_down");
         }
 
         public HelpScreen() : base("", false)
         {
-            yesMenuEntry.Selected += YesButton;
+            backMenuEntry.Selected += BackButton;
 
            
-            MenuEntries.Add(yesMenuEntry);
+            MenuEntries.Add(backMenuEntry);
 
             // As a popup, it does not mark the screens below as covered in ScreenManager.Update.
             IsPopup = true;
         }
 
 
-        private void YesButton( object sender, EventArgs e )
+        private void BackButton( object sender, EventArgs e )
         {
             ExitScreen();
         }

@@ -150,8 +150,7 @@ namespace GameStateManagement
             // controlling player; the first match stops the loop.
             for (PlayerIndex i = 0; i <= PlayerIndex.Four; i++)
             {
-               GamePadState dumbState = GamePad.GetState(i);
-               if (dumbState.IsConnected)
+               if (GamePad.GetState(i).IsConnected)
                {
                   if (inputs[(int)i].IsNewButtonPress(Buttons.A) ||
                      inputs[(int)i].IsNewButtonPress(Buttons.Start))

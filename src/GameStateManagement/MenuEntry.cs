@@ -242,8 +242,8 @@ namespace GameStateManagement
                 selectionFade = Math.Min(selectionFade + fadeSpeed, 1);
                 // Sin + 1 lies in [0, 2], so at full fade displayScale swings between scale and
                 // scale + 0.1. One cycle lasts 2π/6 ≈ 1.05 s.
-                float timepassed = (float)(Math.Sin(gameTime.TotalGameTime.TotalSeconds * 6) + 1);
-                displayScale = scale + (timepassed *  .05f * selectionFade);
+                float pulse = (float)(Math.Sin(gameTime.TotalGameTime.TotalSeconds * 6) + 1);
+                displayScale = scale + (pulse *  .05f * selectionFade);
             }
             else
             {

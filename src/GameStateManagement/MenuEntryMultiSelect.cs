@@ -177,9 +177,9 @@ namespace GameStateManagement
             // 13 px up.
             origin.X = origin.X + (buttonTexture.Width / 6);
             origin.Y -= 13;
-            Vector2 additionalText = new Vector2(position.X, position.Y);
-            additionalText.X = additionalText.X - ((buttonTexture.Width / 2) - 10);
-            additionalText.Y -= 13;
+            Vector2 additionalTextPosition = new Vector2(position.X, position.Y);
+            additionalTextPosition.X = additionalTextPosition.X - ((buttonTexture.Width / 2) - 10);
+            additionalTextPosition.Y -= 13;
 
             // Draws at the fixed scale rather than displayScale, so this entry never pulses.
             if (!locked)
@@ -203,7 +203,7 @@ namespace GameStateManagement
                                           new Color(textColor.R, textColor.G, textColor.B, screen.TransitionAlpha), 0, Vector2.Zero,
                                           scale, SpriteEffects.None, 0);
                 }
-                spriteBatch.DrawString(font, this.additionalText, additionalText,
+                spriteBatch.DrawString(font, this.additionalText, additionalTextPosition,
                                               new Color((byte)105, (byte)227, (byte)242, screen.TransitionAlpha), 0, Vector2.Zero,
                                               scale, SpriteEffects.None, 0);
 
@@ -232,7 +232,7 @@ namespace GameStateManagement
                                           new Color(textColor.R, textColor.G, textColor.B, screen.TransitionAlpha), 0, Vector2.Zero,
                                           scale, SpriteEffects.None, 0);
                 }
-                spriteBatch.DrawString(font, "Buy Neo Terra to unlock", additionalText,
+                spriteBatch.DrawString(font, "Buy Neo Terra to unlock", additionalTextPosition,
                                             new Color((byte)105, (byte)227, (byte)242, screen.TransitionAlpha), 0, Vector2.Zero,
                                             scale, SpriteEffects.None, 0);
             }

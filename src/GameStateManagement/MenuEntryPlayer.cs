@@ -16,10 +16,10 @@ namespace GameStateManagement
    {
       GamePlayer player;
       Texture2D defaultProfileTexture;
-      Texture2D selected;
+      Texture2D activeOutlineTexture;
 
       bool locked;
-      Texture2D otherButtonTexture;
+      Texture2D lockedButtonTexture;
 
       public bool Locked
       {
@@ -50,9 +50,9 @@ namespace GameStateManagement
          base.LoadButtonContents(content, buttonImagePath, buttonImagePath);
          
          defaultProfileTexture = content.Load<Texture2D>("Menu/defaultPlayerPortrait");
-         selected = content.Load<Texture2D>("Menu/playerbox_active_outline");
+         activeOutlineTexture = content.Load<Texture2D>("Menu/playerbox_active_outline");
 
-         otherButtonTexture = content.Load<Texture2D>("menu/playerbox_active_trial");   
+         lockedButtonTexture = content.Load<Texture2D>("menu/playerbox_active_trial");   
       }
 
       public MenuEntryPlayer(string text)
@@ -109,7 +109,7 @@ namespace GameStateManagement
          // Locked slots use the trial box texture instead of the normal button.
          if (locked)
          {
-             tempTex = otherButtonTexture;
+             tempTex = lockedButtonTexture;
          }
          else
          {
@@ -205,14 +205,14 @@ namespace GameStateManagement
                  // Active outline drawn only on filled slots, centred on position without the
                  // added offset.
                  spriteBatch.Draw(
-                             selected,
+                             activeOutlineTexture,
                              position,
                              null,
                              new Color((byte)255, (byte)255, (byte)255, screen.TransitionAlpha),
                              0,
                              new Vector2(
-                                 selected.Width / 2,
-                                 selected.Height / 2),
+                                 activeOutlineTexture.Width / 2,
+                                 activeOutlineTexture.Height / 2),
                              1,
                              SpriteEffects.None,
                              0);

@@ -13,7 +13,7 @@ namespace GameStateManagement
     {
         GamePlayer player;
         Texture2D defaultProfileTexture;
-        Texture2D selected;
+        Texture2D activeOutlineTexture;
 
         bool locked = false;
         public bool Locked
@@ -22,7 +22,7 @@ namespace GameStateManagement
             set { locked = value; }
         }
 
-        Texture2D otherButtonTexture;
+        Texture2D lockedButtonTexture;
         public GamePlayer Player
         {
             get { return player; }
@@ -45,8 +45,8 @@ namespace GameStateManagement
             base.LoadButtonContents(content, buttonImagePath, buttonImagePath);
 
             defaultProfileTexture = content.Load<Texture2D>("Menu/defaultPlayerPortrait");
-            selected = content.Load<Texture2D>("Menu/computerbox_active_outline");
-            otherButtonTexture = content.Load<Texture2D>("menu/playerbox_active_trial");
+            activeOutlineTexture = content.Load<Texture2D>("Menu/computerbox_active_outline");
+            lockedButtonTexture = content.Load<Texture2D>("menu/playerbox_active_trial");
         }
 
         public MenuEntryPlayerAI(string text)
@@ -101,7 +101,7 @@ namespace GameStateManagement
             Texture2D tempButtonTexture;
             // When locked, the trial texture is drawn in place of the normal button.
             if (locked)
-                tempButtonTexture = otherButtonTexture;
+                tempButtonTexture = lockedButtonTexture;
             else
                 tempButtonTexture = buttonTexture;
 
@@ -155,7 +155,7 @@ namespace GameStateManagement
                     // only once a player is assigned.
                     var selectionPosition = position;
                     selectionPosition.Y += 19;
-                    spriteBatch.Draw(selected, selectionPosition, null, new Color((byte)255, (byte)255, (byte)255, screen.TransitionAlpha), 0, new Vector2(selected.Width / 2, selected.Height / 2), 1, SpriteEffects.None, 0);
+                    spriteBatch.Draw(activeOutlineTexture, selectionPosition, null, new Color((byte)255, (byte)255, (byte)255, screen.TransitionAlpha), 0, new Vector2(activeOutlineTexture.Width / 2, activeOutlineTexture.Height / 2), 1, SpriteEffects.None, 0);
                 }
             }
         }
