@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using NorvoTra.System;
-using Random = NorvoTra.System.RandomManager;
 
 namespace NorvoTra.Game
 {
@@ -28,7 +27,7 @@ namespace NorvoTra.Game
         private GamePlanet controlPlanet;
         private GamePlanet planet;
         private List<GamePlanet> planets = new List<GamePlanet>();
-        private global::System.Random rand = new global::System.Random();
+        private Random rand = new Random();
         private List<GamePlanet> tempPlanets = new List<GamePlanet>();
                 
         /// <summary>
@@ -109,7 +108,7 @@ namespace NorvoTra.Game
             // planet does exist.
             for (int i = 0; i < 100; i++)
             {
-                returnPlanet = planets[Random.Instance.Random.Next(0, planets.Count)];
+                returnPlanet = planets[RandomManager.Instance.Random.Next(0, planets.Count)];
                 if (playerControlled)
                 {
                     if (returnPlanet.PlayerOwner == player && ignorePlanet != returnPlanet)
@@ -176,7 +175,7 @@ namespace NorvoTra.Game
             // planet exists; the list must not empty while it runs.
             while (AreThereUnoccupiedPlanets())
             {
-                planet = planets[Random.Instance.Random.Next(0, planets.Count)];
+                planet = planets[RandomManager.Instance.Random.Next(0, planets.Count)];
                 if (planet.PlayerOwner == null)
                 {
                     return planet;
@@ -201,16 +200,16 @@ namespace NorvoTra.Game
             return null;
         }
 
-        public GamePlanet StartingGetRandomUnoccupiedPlanet(Type gamePlanet)
+        public GamePlanet StartingGetRandomUnoccupiedPlanet(Type planetType)
         {
             GamePlanet planet = null;
 
             // Draws until a free planet of the requested type comes up; null when there is none.
-            while (planets.Exists(p => p.PlayerOwner == null && p.GetType() == gamePlanet))
+            while (planets.Exists(p => p.PlayerOwner == null && p.GetType() == planetType))
             {
-                planet = planets[Random.Instance.Random.Next(0, planets.Count)];
+                planet = planets[RandomManager.Instance.Random.Next(0, planets.Count)];
                 if (planet.PlayerOwner == null &&
-                    planet.GetType() == gamePlanet)
+                    planet.GetType() == planetType)
                 {
                     return planet;
                 }

@@ -98,16 +98,16 @@ namespace NorvoTra.Game
                  }
                  {
 
-                     GamePlanet colPlanet = GamePlanetManager.Instance.GetControlPointPlanet();
+                     GamePlanet controlPoint = GamePlanetManager.Instance.GetControlPointPlanet();
                      // Expansion phase: free planets remain and this player holds fewer than 4.
                      if (GamePlanetManager.Instance.AreThereUnoccupiedPlanets() && (GamePlanetManager.Instance.GetPlayerPlanetCount(this) < 4))
                      {
                          planet = GamePlanetManager.Instance.GetClosestUnOccupiedPlanet(FindMidPointOfSourcePlanets());
-                         if (colPlanet != null)
+                         if (controlPoint != null)
                          {
-                             if (colPlanet.PlayerOwner != this && colPlanet.PlayerOwner != null)
+                             if (controlPoint.PlayerOwner != this && controlPoint.PlayerOwner != null)
                              {
-                                 planet = colPlanet;
+                                 planet = controlPoint;
                              }
                          }
                      }
@@ -115,11 +115,11 @@ namespace NorvoTra.Game
                      {
                          // Later phase: the control-point planet is preferred whenever this player
                          // does not own it.
-                         if (colPlanet != null)
+                         if (controlPoint != null)
                          {
-                             if (colPlanet.PlayerOwner != this)
+                             if (controlPoint.PlayerOwner != this)
                              {
-                                 planet = colPlanet;
+                                 planet = controlPoint;
                              }
                          }
                          // The current target is kept until it is gone or captured. Then there is

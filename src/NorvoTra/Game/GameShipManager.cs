@@ -58,11 +58,11 @@ namespace NorvoTra.Game
         /// <summary>
         /// Add a ship
         /// </summary>
-        public GameShip AddShip(Type enemyType, Vector2 position, int collisionGroup, int strategicPoints)
+        public GameShip AddShip(Type shipType, Vector2 position, int collisionGroup, int strategicPoints)
         {
             // Reuses a pooled ship of the exact requested type, or creates a new one when none is
             // available.
-            ship = shipPool.Fetch(enemyType);
+            ship = shipPool.Fetch(shipType);
             ship.Initialize(physicsSimulator, content, strategicPoints);
             // Position and group are set after Initialize, because Initialize creates or registers
             // the body.

@@ -181,7 +181,7 @@ namespace NorvoTra.Game
 
                 lineOfPower.Draw(spriteBatch, new Vector2(lineCursor, lineOfPowerY), new Vector2(lineCursor + lineSize, lineOfPowerY), p.PlayerColor);
                 // The next segment starts one pixel back, so adjacent segments overlap by a pixel.
-                lineCursor = (int)(lineCursor + lineSize - 1);
+                lineCursor = lineCursor + lineSize - 1;
 
 
             }
@@ -204,7 +204,7 @@ namespace NorvoTra.Game
             lineSize = 0;
             totalPlayerControl = 0.0f;
             neutralPlanets = 0.0f;
-            int x=0;
+            int totalLineSize=0;
             int correction = 0;
             Vector2 lineOfPowerBackgroundPosition = new Vector2(85, 635);
             //Draw Background Line
@@ -237,18 +237,18 @@ namespace NorvoTra.Game
                     p.PlayerPercentageControl = p.PlayerPercentageControl / totalPlayerControl;
 
                     lineSize = (int)(p.PlayerPercentageControl * 1100f);
-                    x = x + lineSize;
+                    totalLineSize = totalLineSize + lineSize;
                     // When truncated widths sum to 1091 to 1099, the shortfall is added so the bar
                     // reaches 1100, e.g. three segments of 366 make 1098, so 2 is added. Once set,
                     // it applies to every later segment in this call.
-                    if ((x < 1100) && (x > 1090))
+                    if ((totalLineSize < 1100) && (totalLineSize > 1090))
                     {
-                        correction = 1100 - x;
+                        correction = 1100 - totalLineSize;
                     }
                     //draw relative to the percentage of the players control
                     lineOfPower.Draw(spriteBatch, new Vector2(lineCursor, lineOfPowerY), new Vector2(lineCursor + lineSize + correction, lineOfPowerY), p.PlayerColor);
                     // The cursor advances by the uncorrected width.
-                    lineCursor =(int)(lineCursor + lineSize);
+                    lineCursor =lineCursor + lineSize;
                 }
                
             }

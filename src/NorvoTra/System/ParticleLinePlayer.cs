@@ -61,9 +61,9 @@ namespace NorvoTra.System
             currentTime += (int)gameTime.ElapsedGameTime.TotalMilliseconds;
 
             // Gradually make the particle transparent and thinner.
-            byte value = (byte)(255 - 255 * currentTime / maxLifeTime);
+            byte alpha = (byte)(255 - 255 * currentTime / maxLifeTime);
 
-            lineBrush.Color = new Color((byte)255, (byte)255, (byte)255, value);
+            lineBrush.Color = new Color((byte)255, (byte)255, (byte)255, alpha);
             lineBrush.Thickness = 5 - 5 * currentTime / maxLifeTime;
 
             // The last frame can overshoot maxLifeTime, making the byte cast wrap; the particle is
