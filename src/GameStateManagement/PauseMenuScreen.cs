@@ -40,7 +40,7 @@ namespace GameStateManagement
             // Create our menu entries.
 
 
-            resumeGameMenuEntry.Selected += new EventHandler<EventArgs>(Exit);
+            resumeGameMenuEntry.Selected += new EventHandler<EventArgs>(ResumeGameMenuEntrySelected);
             quitGameMenuEntry.Selected += new EventHandler<EventArgs>(QuitGameMenuEntrySelected);
             restartGameMenuEntry.Selected += new EventHandler<EventArgs>(RestartGameMenuEntrySelected);
             buyNowGameMenuEntry.Selected += new EventHandler<EventArgs>(BuyMenuEntrySelected);
@@ -64,9 +64,9 @@ namespace GameStateManagement
         }
 
         /*
-         * Handler for when the user has chosen to quit.
+         * Handler for when the user has chosen to resume.
          */
-        void Exit(object sender, EventArgs e)
+        void ResumeGameMenuEntrySelected(object sender, EventArgs e)
         {
             // if no controller is disconnected, exit back to game
             if (PlayerManager.Instance.IsThereAControllerDisconnected() == false)
