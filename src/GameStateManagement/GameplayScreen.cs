@@ -365,7 +365,7 @@ namespace GameStateManagement
             // The offscreen frame is drawn without the camera transform, because the camera was
             // already applied when the frame was rendered.
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
-            spriteBatch.Draw(renderTexture, new Rectangle(0, 0, 1280, 720), new Color(255, 255, 255, 255));
+            spriteBatch.Draw(renderTexture, new Rectangle(0, 0, 1280, 720), Color.White);
             spriteBatch.End();
 
             // The random-event shader pass receives the finished scene texture as its input.

@@ -176,7 +176,7 @@ namespace GameStateManagement
         public override void Draw(GameTime gameTime)
         {
             // Darkens by two thirds of the transition alpha, e.g. 255 gives 170.
-            ScreenManager.FadeBackBufferToBlack((int)(TransitionAlpha *2/3)); // 67%
+            ScreenManager.FadeBackBufferToBlack(TransitionAlpha *2/3); // 67%
 
             bg.Draw(gameTime,TransitionAlpha);
             base.Draw(gameTime);

@@ -168,7 +168,7 @@ namespace GameStateManagement
             FontManager.Instance.Update();
 
             // Read the keyboard and gamepad.
-            input.Update((PlayerIndex)0);
+            input.Update(PlayerIndex.One);
             GameInputManager.Instance.Update( gameTime );
 
             // Make a copy of the master screen list, to avoid confusion if

@@ -42,7 +42,6 @@ namespace NorvoTra
             // Update runs at a fixed target rate rather than once per drawn frame.
             IsFixedTimeStep = true;
 
-            graphics.PreferMultiSampling = true;
             //Enable gamer services in the game
             Components.Add(new Microsoft.Xna.Framework.GamerServices.GamerServicesComponent(this));
             // The managers below load through this manager, which is separate from the game's own

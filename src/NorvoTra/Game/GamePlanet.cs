@@ -205,7 +205,7 @@ namespace NorvoTra.Game
             if (layerModifier != null)
             {
                 scale = ((float)box.Width / (float)layerModifier.Width);                
-                spriteBatch.Draw(layerModifier, body.Position, null, new Color(255, 255, 255, 255), body.Rotation, new Vector2(layerModifier.Width / 2, layerModifier.Height / 2), scale, SpriteEffects.None, 0f);
+                spriteBatch.Draw(layerModifier, body.Position, null, Color.White, body.Rotation, new Vector2(layerModifier.Width / 2, layerModifier.Height / 2), scale, SpriteEffects.None, 0f);
             }                        
 
             //Draw The Glow

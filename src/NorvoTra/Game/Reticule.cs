@@ -18,7 +18,7 @@ namespace NorvoTra.Game
 
         private Vector2 position;
 
-        private float rotation = (float)MathHelper.ToRadians(0);
+        private float rotation = MathHelper.ToRadians(0);
 
         private bool drawReticule = true;
 

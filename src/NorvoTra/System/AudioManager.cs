@@ -113,8 +113,7 @@ namespace NorvoTra.System
         {
             // ContentManager caches loaded assets, so repeated names reuse one SoundEffect.
             // PreLoadSounds front-loads two of them so their first play needs no load.
-            SoundEffect s = content.Load<SoundEffect>( name );
-            s.Play();
+            content.Load<SoundEffect>( name ).Play();
         }
     }
 }

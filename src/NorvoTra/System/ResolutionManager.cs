@@ -138,7 +138,7 @@ namespace NorvoTra.System
                 screenHeight = resolutions[(int)currentMode, 1];
 
                 // Row 20 (640x480) is 4:3, so it is the one row from 10 on that is not widescreen.
-                if ((int)currentMode >= 10 && currentMode != ScreenMode.tv480i)
+                if (currentMode >= ScreenMode.WXGA && currentMode != ScreenMode.tv480i)
                 {
                     widescreen = true;
                 }

@@ -44,9 +44,9 @@ namespace NorvoTra.System
       {
         if (_list[i].GetType() == objType)
         {
-          object obj = _list[i];
+          T item = _list[i];
           _list.RemoveAt(i);
-          return (T)obj;
+          return item;
         }
       }
       
