@@ -96,7 +96,7 @@ namespace GameStateManagement
 
             // The managers are singletons that keep their state between matches, so leftovers from
             // the last game are cleared before building a new one.
-            particleManager.ClearEmmiters();
+            particleManager.ClearEmitters();
             particleManager.ClearParticles();
             shipManager.ClearShipList();
             fontManager.ClearMessages();

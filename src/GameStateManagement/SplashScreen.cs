@@ -109,8 +109,8 @@ namespace GameStateManagement
             {
                 spriteBatch.Draw(gumDropBG, Vector2.Zero, fadeColor);
 
-                var messureString = bigFont.MeasureString("Press Start").X;
-                DrawText(bigFont, "Press Start", new Vector2(ResolutionManager.Instance.ScreenWidth / 2 - messureString / 2, ResolutionManager.Instance.ScreenHeight*0.75f), fadeColor, 0, Vector2.Zero, 1);
+                var pressStartWidth = bigFont.MeasureString("Press Start").X;
+                DrawText(bigFont, "Press Start", new Vector2(ResolutionManager.Instance.ScreenWidth / 2 - pressStartWidth / 2, ResolutionManager.Instance.ScreenHeight*0.75f), fadeColor, 0, Vector2.Zero, 1);
             }
 
             spriteBatch.End(); // finish drawing

@@ -18,7 +18,7 @@ namespace GameStateManagement
         private MenuEntry attackMenuEntry = new MenuEntry("Attacking");
         private MenuEntry reinforceMenuEntry = new MenuEntry("Reinforcing");
         private MenuEntry shipsMenuEntry = new MenuEntry("Ships");
-        private MenuEntry upgardingMenuEntry = new MenuEntry("Upgrades");
+        private MenuEntry upgradingMenuEntry = new MenuEntry("Upgrades");
         private MenuEntry relicPlanetsMenuEntry = new MenuEntry("Relics");
 
         public override void LoadContent()
@@ -29,7 +29,7 @@ namespace GameStateManagement
             attackMenuEntry.LoadButtonContents(content, "menu/button_rev_up", "menu/button_rev_down");
             reinforceMenuEntry.LoadButtonContents(content, "menu/button_rev_up", "menu/button_rev_down");
             shipsMenuEntry.LoadButtonContents(content, "menu/button_up", "menu/button_down");
-            upgardingMenuEntry.LoadButtonContents(content, "menu/button_rev_up", "menu/button_rev_down");
+            upgradingMenuEntry.LoadButtonContents(content, "menu/button_rev_up", "menu/button_rev_down");
             relicPlanetsMenuEntry.LoadButtonContents(content, "menu/button_up", "menu/button_down");
             background = content.Load<Texture2D>("menu/backgroundTutorialScreen");
         }
@@ -46,8 +46,8 @@ namespace GameStateManagement
             shipsMenuEntry.ManualPosition = true;
             shipsMenuEntry.Scale = 0.8f;
 
-            upgardingMenuEntry.Position = new Vector2(640, 530);
-            upgardingMenuEntry.ManualPosition = true;
+            upgradingMenuEntry.Position = new Vector2(640, 530);
+            upgradingMenuEntry.ManualPosition = true;
 
             relicPlanetsMenuEntry.Position = new Vector2(850, 550);
             relicPlanetsMenuEntry.ManualPosition = true;
@@ -63,14 +63,14 @@ namespace GameStateManagement
             // MenuEntries, so it is not shown or reachable from this menu.
             reinforceMenuEntry.Selected += Reinforcing;
             shipsMenuEntry.Selected += Ships;
-            upgardingMenuEntry.Selected += PlanetUpgrades;
+            upgradingMenuEntry.Selected += PlanetUpgrades;
             relicPlanetsMenuEntry.Selected += RelicPlanets;
 
             // Add order sets the index order that left/right navigation walks through, so it
             // should match the left-to-right screen positions.
             MenuEntries.Add(attackMenuEntry);
             MenuEntries.Add(shipsMenuEntry);
-            MenuEntries.Add(upgardingMenuEntry);
+            MenuEntries.Add(upgradingMenuEntry);
             MenuEntries.Add(relicPlanetsMenuEntry);
             MenuEntries.Add(backMenuEntry);
         }

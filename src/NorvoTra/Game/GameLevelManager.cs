@@ -256,18 +256,18 @@ namespace NorvoTra.Game
         public GamePlayer CheckForKingOfTheHillWin()
         {
             //get flagplanet in the list
-            GamePlanet controlPanet = null;
+            GamePlanet controlPlanet = null;
             foreach (GamePlanet planet in GamePlanetManager.Instance.PlanetList)
             {
                 // Exact type comparison, so subclasses of GamePlanetControlPoint are not matched.
                 if (planet.GetType() == typeof(GamePlanetControlPoint))
                 {
-                    controlPanet = planet;
+                    controlPlanet = planet;
                     break;
                 }
             }
             //if somehow there wasn't one exit out of for loop
-            if (controlPanet == null)
+            if (controlPlanet == null)
                 return null;
 
             if (winningPlanetOwner != null)
@@ -286,7 +286,7 @@ namespace NorvoTra.Game
             {
                 // The timer is reset even if the flag is still unowned, but it only becomes active
                 // once someone owns it.
-                winningPlanetOwner = controlPanet.PlayerOwner;
+                winningPlanetOwner = controlPlanet.PlayerOwner;
                 planetControlTime.Reset();
                 if (winningPlanetOwner != null)
                 {
@@ -295,16 +295,16 @@ namespace NorvoTra.Game
                 }
             }
             // if the winning owner is not the same as the flag planet owner then reset
-            else if (controlPanet.PlayerOwner != winningPlanetOwner)
+            else if (controlPlanet.PlayerOwner != winningPlanetOwner)
             {
                 // A change of owner restarts the hold from zero.
-                winningPlanetOwner = controlPanet.PlayerOwner;
+                winningPlanetOwner = controlPlanet.PlayerOwner;
                 if (winningPlanetOwner != null)
                     HUDManager.Instance.AddTextPopUp(Vector2.Zero, winningPlanetOwner.PlayerName + " has taken the flag planet!", winningPlanetOwner.PlayerColor, 3000, 1, false, true);
                 planetControlTime.Reset();
             }
             // check if the winning player has control for the time needed else just update time
-            else if (winningPlanetOwner != null && controlPanet != null && controlPanet.PlayerOwner == winningPlanetOwner)
+            else if (winningPlanetOwner != null && controlPlanet != null && controlPlanet.PlayerOwner == winningPlanetOwner)
             {
                 if (planetControlTime.IsTriggered(false))
                     return winningPlanetOwner;

@@ -140,7 +140,7 @@ namespace NorvoTra.System
             particles.Clear();
         }
 
-        public void ClearEmmiters()
+        public void ClearEmitters()
         {
             for (int i = 0; i < emitters.Count; i++)
             {
