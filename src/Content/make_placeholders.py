@@ -8,14 +8,14 @@ HERE = os.path.dirname(os.path.abspath(__file__))
 def names(prefix, items):
     return [prefix + i for i in items.split()]
 
-def rng(fmt, a, b):
+def numbered(fmt, a, b):
     return [fmt % i for i in range(a, b + 1)]
 
 OVERLAY = names("Menu/", "splash background backgroundtrial background3 backgroundTutorialDegradation"
                 " backgroundTutorialReinforce backgroundTutorialUpgrading backgroundTutorialRelicPlanet"
                 " backgroundTutorialAttack") \
     + names("menu/", "background4 levelselectBG levelFinish controllercontrols backgroundTutorialScreen") \
-    + rng("level/%02d", 1, 7)
+    + numbered("level/%02d", 1, 7)
 
 PLAIN = [  # (names, width, height)
     (names("Menu/", "gradient Loading") + ["menu/paused"], 256, 64),
@@ -34,9 +34,9 @@ PLAIN = [  # (names, width, height)
     (["HUD/lineOfPowerBackground"], 1110, 30),
     (["level/small1", "level/small2"], 64, 64),
     (["level/medium1", "level/medium2"], 96, 96),
-    (names("level/", "large1 large2") + rng("level/detail%d", 1, 12) + rng("level/atmosphere%d", 1, 6), 128, 128),
+    (names("level/", "large1 large2") + numbered("level/detail%d", 1, 12) + numbered("level/atmosphere%d", 1, 6), 128, 128),
     (names("level/", "icon_upgrade icon_lock icon_controlpoint"), 64, 64),
-    (rng("level/celestialBody%d", 1, 10), 16, 16),
+    (numbered("level/celestialBody%d", 1, 10), 16, 16),
     (["level/solarFlare"], 512, 512),
     (names("Particles/", "explosion explosion2 explosion3 explosion4 explosion5 explosion6 Crescent Crescent2"
                          " spark godRay ring dust trail2 trail3 x h"), 64, 64),

@@ -9,7 +9,7 @@ using Xunit;
 namespace NorvoTra.Tests
 {
     /// <summary>
-    /// The rules the jobs rest on, run on the game's thread with no screen on the stack, so that
+    /// The game's rules, run on the game's thread with no screen on the stack, so that
     /// nothing but the test moves the game's managers.
     /// </summary>
     [Collection("Game")]
